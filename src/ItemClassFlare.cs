@@ -24,10 +24,11 @@ public class ItemClassFlare : ItemClass
             activationTransformToHide = transformsUnparsed.Split(';');
         }
 
-        Properties.ParseFloat("FuseTime", ref ticksBeforeDestroy);
+        var fuseTime = ticksBeforeDestroy / 20;
+        Properties.ParseFloat("FuseTime", ref fuseTime);
         // FuseTime is read in seconds and scaled by 20, so a FuseTime of 3 gives 60 ticks before
         // the flare is used up.
-        ticksBeforeDestroy *= 20;
+        ticksBeforeDestroy = fuseTime * 20;
     }
 
     public override void StartHolding(ItemInventoryData _data, Transform _modelTransform)
