@@ -1,6 +1,7 @@
-// Plain stand-in for the game's own classes, only the members the mod calls; the game does not run here.
+// Plain stand-in for the game's classes that the mod calls.
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 public interface IModApi
@@ -15,7 +16,7 @@ public class Mod
 
 public class ItemClass
 {
-    public DynamicProperties Properties = new DynamicProperties();
+    public DynamicProperties Properties = new();
 
     public virtual void Init() { }
     public virtual void StartHolding(ItemInventoryData _data, Transform _modelTransform) { }
@@ -30,7 +31,7 @@ public class ItemClass
 
 public class DynamicProperties
 {
-    public readonly Dictionary<string, string> Values = new Dictionary<string, string>();
+    public Dictionary<string, string> Values = new();
 
     public string GetString(string _name) => Values.TryGetValue(_name, out var value) ? value : "";
 
@@ -59,10 +60,9 @@ public class ItemInventoryData
     public ItemValue itemValue;
     public EntityAlive holdingEntity;
     public Transform model;
-    public GameManager gameManager;
-    public int changes;
+    public GameManager gameManager = new();
 
-    public void Changed() => changes++;
+    public void Changed() { }
 }
 
 public class EntityAlive
@@ -70,8 +70,8 @@ public class EntityAlive
     public int entityId;
     public bool isEntityRemote;
     public bool RightArmAnimationUse;
-    public EModelBase emodel = new EModelBase();
-    public Inventory inventory = new Inventory();
+    public EModelBase emodel = new();
+    public Inventory inventory = new();
     public Vector3 position;
 
     public Vector3 GetPosition() => position;
@@ -79,15 +79,13 @@ public class EntityAlive
 
 public class EModelBase
 {
-    public AvatarController avatarController;
+    public AvatarController avatarController = new();
 }
 
 public class AvatarController
 {
-    public readonly List<string> events = new List<string>();
-
-    public void CancelEvent(string _name) => events.Add("cancel " + _name);
-    public void TriggerEvent(string _name) => events.Add("trigger " + _name);
+    public void CancelEvent(string _name) { }
+    public void TriggerEvent(string _name) { }
 }
 
 public class Inventory
@@ -101,7 +99,7 @@ public class Inventory
 
 public class GameManager
 {
-    public readonly List<SimpleRPCType> sent = new List<SimpleRPCType>();
+    public List<SimpleRPCType> sent = new();
 
     public void SimpleRPC(int _entityId, SimpleRPCType _type, bool _a, bool _b) => sent.Add(_type);
 }
@@ -119,7 +117,7 @@ public static class Origin
 
 public class MinEventParams
 {
-    public static MinEventParams CachedEventParam = new MinEventParams();
+    public static MinEventParams CachedEventParam = new();
     public EntityAlive Self;
     public Vector3 Position;
     public ItemValue ItemValue;
@@ -148,16 +146,6 @@ public class EntityItem
 
 public static class TransformExtensions
 {
-    public static Transform FindInChilds(this Transform _transform, string _name)
-    {
-        foreach (var child in _transform.children)
-        {
-            var found = child.name == _name ? child : child.FindInChilds(_name);
-            if (found)
-            {
-                return found;
-            }
-        }
-        return null;
-    }
+    public static Transform FindInChilds(this Transform _transform, string _name) => _transform.children
+        .Select(child => child.name == _name ? child : child.FindInChilds(_name)).FirstOrDefault(found => found);
 }

@@ -1,68 +1,62 @@
-// Plain stand-in for Unity, only the members the mod calls and what a host needs to build a model.
+// Plain stand-in for the Unity members that the mod and its host call.
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Object
 {
-    public class Object
+    public static implicit operator bool(Object _object) => _object != null;
+}
+
+public class GameObject : Object
+{
+    public bool activeSelf = true;
+    public List<Component> components = new();
+
+    public GameObject(string _name)
     {
-        public static implicit operator bool(Object _object) => _object != null;
+        components.Add(new Transform { name = _name, gameObject = this });
     }
 
-    public class GameObject : Object
-    {
-        public bool activeSelf = true;
-        public readonly List<Component> components = new List<Component>();
+    public Transform transform => (Transform)components[0];
 
-        public GameObject(string _name)
-        {
-            AddComponent<Transform>().name = _name;
-        }
+    public void SetActive(bool _value) => activeSelf = _value;
 
-        public Transform transform => (Transform)components[0];
+    public void AddComponent<T>() where T : Component, new() => components.Add(new T { gameObject = this });
+}
 
-        public void SetActive(bool _value) => activeSelf = _value;
+public class Component : Object
+{
+    public GameObject gameObject;
 
-        public T AddComponent<T>() where T : Component, new()
-        {
-            var component = new T { gameObject = this };
-            components.Add(component);
-            return component;
-        }
-    }
+    public T GetComponent<T>() => gameObject.components.OfType<T>().FirstOrDefault();
 
-    public class Component : Object
-    {
-        public GameObject gameObject;
+    public T[] GetComponentsInChildren<T>() => gameObject.components.OfType<T>()
+        .Concat(gameObject.transform.children.SelectMany(child => child.GetComponentsInChildren<T>())).ToArray();
+}
 
-        public T GetComponent<T>() => gameObject.components.OfType<T>().FirstOrDefault();
+public class Transform : Component
+{
+    public string name;
+    public Vector3 position;
+    public List<Transform> children = new();
+}
 
-        public T[] GetComponentsInChildren<T>() => gameObject.components.OfType<T>()
-            .Concat(gameObject.transform.children.SelectMany(child => child.GetComponentsInChildren<T>())).ToArray();
-    }
+public class MonoBehaviour : Component
+{
+}
 
-    public class Transform : Component
-    {
-        public string name;
-        public Vector3 position;
-        public readonly List<Transform> children = new List<Transform>();
-    }
+public class AudioSource : Component
+{
+    public bool isPlaying;
 
-    public class MonoBehaviour : Component
-    {
-    }
+    public void Play() => isPlaying = true;
+}
 
-    public class AudioSource : Component
-    {
-        public bool isPlaying;
+public struct Vector3
+{
+    public float x, y, z;
 
-        public void Play() => isPlaying = true;
-    }
-
-    public struct Vector3
-    {
-        public float x, y, z;
-
-        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3 { x = a.x + b.x, y = a.y + b.y, z = a.z + b.z };
-    }
+    public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3 { x = a.x + b.x, y = a.y + b.y, z = a.z + b.z };
 }
