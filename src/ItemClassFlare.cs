@@ -57,7 +57,7 @@ public class ItemClassFlare : ItemClass
             ActivateHolding(iv, ticks, _data.model);
             _data.Changed();
 
-            foreach (var audioSource in _data.model?.GetComponentsInChildren<AudioSource>())
+            foreach (var audioSource in _data.model?.GetComponentsInChildren<AudioSource>() ?? new AudioSource[0])
             {
                 audioSource.Play();
             }
