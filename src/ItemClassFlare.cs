@@ -53,8 +53,7 @@ public class ItemClassFlare : ItemClass
                 true);
             _data.holdingEntity.RightArmAnimationUse = true;
 
-            var ticks = (int) ticksBeforeDestroy;
-            ActivateHolding(iv, ticks, _data.model);
+            ActivateHolding(iv, (int) ticksBeforeDestroy, _data.model);
             _data.Changed();
 
             foreach (var audioSource in _data.model?.GetComponentsInChildren<AudioSource>() ?? new AudioSource[0])
@@ -120,9 +119,8 @@ public class ItemClassFlare : ItemClass
     public override void OnMeshCreated(ItemWorldData _data)
     {
         var entityItem = _data.entityItem;
-        var iv = entityItem.itemStack.itemValue;
         // Dropped items keep Meta, so a lit flare on the ground still shows its burning parts.
-        SetActivationTransformsActive(entityItem.GetModelTransform(), iv.Meta != 0);
+        SetActivationTransformsActive(entityItem.GetModelTransform(), entityItem.itemStack.itemValue.Meta != 0);
     }
 
     public override bool CanDrop(ItemValue _iv = null)
